@@ -87,7 +87,7 @@ namespace GeneXus.Programs
          }
          else
          {
-            AV10LastIndex = (short)(StringUtil.StringSearchRev( AV9Directory, "\\", -1));
+            AV10LastIndex = (short)(StringUtil.StringSearchRev( AV9Directory, System.IO.Path.DirectorySeparatorChar.ToString(), -1));
             AV12ServerPath = StringUtil.Substring( AV9Directory, 1, AV10LastIndex);
             cleanup();
          }
