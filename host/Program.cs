@@ -23,8 +23,12 @@ namespace Host
          Thread.Sleep(Timeout.Infinite);
       }
 
+      static string serverPath = "";
+
       public static void Start()
       {
+         string programName = "Host";
+         new prcgetserverpath(new GxContext()).execute(ref programName, ref serverPath);
          var listener = new HttpListener();
          listener.Prefixes.Add(ConfigurationManager.AppSettings["HostUrl"]);
          listener.Start();
@@ -38,8 +42,6 @@ namespace Host
       static void Serve(HttpListenerContext call)
       {
          var json = new JavaScriptSerializer();
-         string programName = "Host", serverPath = "";
-         new prcgetserverpath(new GxContext()).execute(ref programName, ref serverPath);
          string file = serverPath + Uri.UnescapeDataString(call.Request.Url.AbsolutePath).TrimStart('/');
          byte[] body = new byte[0];
          call.Response.StatusCode = 404;
