@@ -23,19 +23,21 @@ namespace GeneXus.Programs {
          context.sSOAPErrMsg = "";
          try
          {
-            System.Net.WebClient client = new System.Net.WebClient();
-            client.Encoding = System.Text.Encoding.UTF8;
-            client.Headers["Content-Type"] = "text/xml; charset=utf-8";
-            client.Headers["SOAPAction"] = "descargar_archivo_s3";
-            XmlDocument answer = new XmlDocument();
-            answer.LoadXml(client.UploadString("http://"+location.Host+":"+location.Port+location.BaseUrl, "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><descargar_archivo_s3>"
-               +Parm("bucket", bucket)+Parm("nombre_archivo", nombre_archivo)+Parm("AccessKey", AccessKey)+Parm("SecretAccessKey", SecretAccessKey)
-               +"</descargar_archivo_s3></soap:Body></soap:Envelope>"));
-            respuesta.gxTpr_Base64 = Read(answer, "Base64");
-            respuesta.gxTpr_Existeerror = Read(answer, "ExisteError") == "true";
-            respuesta.gxTpr_Mensaje = Read(answer, "Mensaje");
-            respuesta.gxTpr_Source = Read(answer, "Source");
-            respuesta.gxTpr_Stacktrace = Read(answer, "StackTrace");
+            using ( System.Net.WebClient client = new System.Net.WebClient() )
+            {
+               client.Encoding = System.Text.Encoding.UTF8;
+               client.Headers["Content-Type"] = "text/xml; charset=utf-8";
+               client.Headers["SOAPAction"] = "descargar_archivo_s3";
+               XmlDocument answer = new XmlDocument();
+               answer.LoadXml(client.UploadString("http://"+location.Host+":"+location.Port+location.BaseUrl, "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><descargar_archivo_s3>"
+                  +Parm("bucket", bucket)+Parm("nombre_archivo", nombre_archivo)+Parm("AccessKey", AccessKey)+Parm("SecretAccessKey", SecretAccessKey)
+                  +"</descargar_archivo_s3></soap:Body></soap:Envelope>"));
+               respuesta.gxTpr_Base64 = Read(answer, "Base64");
+               respuesta.gxTpr_Existeerror = Read(answer, "ExisteError") == "true";
+               respuesta.gxTpr_Mensaje = Read(answer, "Mensaje");
+               respuesta.gxTpr_Source = Read(answer, "Source");
+               respuesta.gxTpr_Stacktrace = Read(answer, "StackTrace");
+            }
          }
          catch ( Exception e )
          {

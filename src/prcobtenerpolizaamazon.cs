@@ -43,8 +43,10 @@ namespace GeneXus.Programs {
             AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, "0", AV22token, "", "", "", "", "", "");
             if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV19url_poliza)) )
             {
-               System.Net.WebClient client = new System.Net.WebClient();
-               AV15base64 = System.Convert.ToBase64String(client.DownloadData(AV19url_poliza));
+               using ( System.Net.WebClient client = new System.Net.WebClient() )
+               {
+                  AV15base64 = System.Convert.ToBase64String(client.DownloadData(AV19url_poliza));
+               }
                new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA %1 OBTENIDA DESDE SOF", AV9PolizaNumero, "", "", "", "", "", "", "", ""));
             }
             else

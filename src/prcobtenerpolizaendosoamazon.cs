@@ -112,10 +112,12 @@ namespace GeneXus.Programs {
                AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV20PolizaVersion), 4, 0), AV22token, "", "", "", "", "", "");
                if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV19url_poliza)) )
                {
-                  System.Net.WebClient client = new System.Net.WebClient();
-                  byte[] imageBytesv = client.DownloadData(AV19url_poliza);
-                  var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
-                  AV15base64 = base64Strv;
+                  using ( System.Net.WebClient client = new System.Net.WebClient() )
+                  {
+                     byte[] imageBytesv = client.DownloadData(AV19url_poliza);
+                     var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
+                     AV15base64 = base64Strv;
+                  }
                   new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", ""));
                }
                else
@@ -132,16 +134,20 @@ namespace GeneXus.Programs {
          {
             new logtxt(context).execute( AV25Pgmname, "Error al obtener desde S3: "+context.GetSoapErrMsg( ));
             new logtxt(context).execute( AV25Pgmname, "Obteniendo póliza desde SOF.");
-            new prcobtenerparametro(context ).execute( "SOF", "URL_POLIZA", out  AV19url_poliza) ;
+            new prcobtenerparametro(context ).execute( "SOF", "URL_POLIZA_ENDOSO", out  AV19url_poliza) ;
             new prcobtenertokensof(context ).execute( out  AV22token) ;
-            AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), AV22token, "", "", "", "", "", "");
+            new prcobtenerversionpoliza(context ).execute(  (long)(NumberUtil.Val( AV9PolizaNumero, ".")),  StringUtil.Trim( StringUtil.Str( (decimal)(AV16PolizaEndosoNumeros), 4, 0)), out  GXt_int3) ;
+            AV20PolizaVersion = (short)(GXt_int3);
+            AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV20PolizaVersion), 4, 0), AV22token, "", "", "", "", "", "");
             if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV19url_poliza)) )
             {
-               System.Net.WebClient client = new System.Net.WebClient();
-               byte[] imageBytesv = client.DownloadData(AV19url_poliza);
-               var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
-               AV15base64 = base64Strv;
-               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA %1 OBTENIDA DESDE SOF", AV9PolizaNumero, "", "", "", "", "", "", "", ""));
+               using ( System.Net.WebClient client = new System.Net.WebClient() )
+               {
+                  byte[] imageBytesv = client.DownloadData(AV19url_poliza);
+                  var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
+                  AV15base64 = base64Strv;
+               }
+               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", ""));
             }
             else
             {

@@ -22,9 +22,11 @@ namespace GeneXus.Programs {
          new prcobtenerparametro(context ).execute( "SOF", "URL_TOKEN", out  AV8url_token) ;
          new prcobtenerparametro(context ).execute( "SOF", "USUARIO", out  AV9usuario) ;
          new prcobtenerparametro(context ).execute( "SOF", "CLAVE", out  AV10clave) ;
-         System.Net.WebClient client = new System.Net.WebClient();
-         byte[] tokenBytes = client.UploadValues(AV8url_token, new System.Collections.Specialized.NameValueCollection { { "usuario", AV9usuario }, { "clave", AV10clave } });
-         AV11token = System.Text.Encoding.UTF8.GetString(tokenBytes).Trim();
+         using ( System.Net.WebClient client = new System.Net.WebClient() )
+         {
+            byte[] tokenBytes = client.UploadValues(AV8url_token, new System.Collections.Specialized.NameValueCollection { { "usuario", AV9usuario }, { "clave", AV10clave } });
+            AV11token = System.Text.Encoding.UTF8.GetString(tokenBytes).Trim();
+         }
          cleanup();
       }
 

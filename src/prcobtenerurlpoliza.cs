@@ -115,7 +115,7 @@ namespace GeneXus.Programs {
             if ( ! AV14PolizaReaseguroFacultativo )
             {
                AV8cPolizaNumero = GxRegex.Split(AV17auxPolizaNumero,"-");
-               new logtxt(context).execute( AV20Pgmname, "PolizaNumero: "+A8PolizaNumero);
+               new logtxt(context).execute( AV20Pgmname, "PolizaNumero: "+AV17auxPolizaNumero);
                new logtxt(context).execute( AV20Pgmname, "&cPolizaNumero: "+AV8cPolizaNumero.ToJSonString(false));
                if ( AV8cPolizaNumero.Count == 2 )
                {

@@ -66,18 +66,24 @@ public class Tests
       Assert.Equal(document, File.ReadAllBytes(ServerPath + url));
    }
 
-   [Fact]
-   public void EndosoFromSofByVersionWhenS3HasNone()
+   // The version of an endorsement, in the policy system's table.
+   static void Version(int numero, string endoso, int version)
    {
       using (var connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Default"].ConnectionString))
       {
          var command = new MySqlCommand("REPLACE INTO PolizaEndoso VALUES (@Numero, @Endoso, @Version)", connection);
-         command.Parameters.AddWithValue("@Numero", 700);
-         command.Parameters.AddWithValue("@Endoso", "3");
-         command.Parameters.AddWithValue("@Version", 5);
+         command.Parameters.AddWithValue("@Numero", numero);
+         command.Parameters.AddWithValue("@Endoso", endoso);
+         command.Parameters.AddWithValue("@Version", version);
          connection.Open();
          command.ExecuteNonQuery();
       }
+   }
+
+   [Fact]
+   public void EndosoFromSofByVersionWhenS3HasNone()
+   {
+      Version(700, "3", 5);
       byte[] document = Document("sof/endoso/700-5.pdf");
       new prcobtenerpolizaendosoamazon(new GxContext()).execute("700", 3, "11", out string base64);
       Assert.Equal(Convert.ToBase64String(document), base64);
@@ -89,7 +95,9 @@ public class Tests
    {
       var context = new GxContext();
       SoapParm.getlocation(context, "WS_Amazon").Port = 1;
-      byte[] document = Document("sof/poliza/701-2.pdf");
+      Version(701, "2", 7);
+      Document("sof/poliza/701-2.pdf");
+      byte[] document = Document("sof/endoso/701-7.pdf");
       new prcobtenerpolizaendosoamazon(context).execute("701", 2, "11", out string base64);
       Assert.Equal(Convert.ToBase64String(document), base64);
       Assert.NotEqual(0, context.GetSoapErr());
