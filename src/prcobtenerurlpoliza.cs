@@ -108,7 +108,7 @@ namespace GeneXus.Programs {
          AV11base64 = "";
          AV8cPolizaNumero = GxRegex.Split(AV17auxPolizaNumero,",");
          new logtxt(context).execute( AV20Pgmname, "&cPolizaNumero: "+AV8cPolizaNumero.ToJSonString(false));
-         new logtxt(context).execute( AV20Pgmname, "&cPolizaNumero: "+StringUtil.Str( (decimal)(AV8cPolizaNumero.Count), 9, 0));
+         new logtxt(context).execute( AV20Pgmname, "&cPolizaNumero: "+StringUtil.Str( AV8cPolizaNumero.Count, 9, 0));
          AV16tipo = 0;
          if ( AV8cPolizaNumero.Count == 1 )
          {
@@ -119,17 +119,13 @@ namespace GeneXus.Programs {
                new logtxt(context).execute( AV20Pgmname, "&cPolizaNumero: "+AV8cPolizaNumero.ToJSonString(false));
                if ( AV8cPolizaNumero.Count == 2 )
                {
-                  if ( StringUtil.StrCmp((String)AV8cPolizaNumero.Item(2), "0") == 0 )
+                  if ( StringUtil.StrCmp(AV8cPolizaNumero.Item(2), "0") == 0 )
                   {
-                     AV10PolizaNumero = (string)AV8cPolizaNumero.Item(1);
-                     GXt_char1 = AV11base64;
-                     new prcobtenerpolizaamazon(context ).execute( AV10PolizaNumero, AV9RutCorredor, out  GXt_char1) ;
-                     AV11base64 = GXt_char1;
+                     AV10PolizaNumero = AV8cPolizaNumero.Item(1);
+                     new prcobtenerpolizaamazon(context ).execute( AV10PolizaNumero, AV9RutCorredor, out  AV11base64) ;
                      if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV11base64)) )
                      {
-                        GXt_char1 = AV12url_doc;
-                        new prcobtenerarchivodebase64(context ).execute( AV11base64, out  GXt_char1) ;
-                        AV12url_doc = GXt_char1;
+                        new prcobtenerarchivodebase64(context ).execute( AV11base64, out  AV12url_doc) ;
                         if ( String.IsNullOrEmpty(StringUtil.RTrim( AV12url_doc)) )
                         {
                            AV13MsjError = "Póliza no encontrada";
@@ -146,25 +142,19 @@ namespace GeneXus.Programs {
                   }
                   else
                   {
-                     AV10PolizaNumero = (string)AV8cPolizaNumero.Item(1);
-                     AV15PolizaEndosoNumeros = (int)(NumberUtil.Val( (string)AV8cPolizaNumero.Item(2), "."));
+                     AV10PolizaNumero = AV8cPolizaNumero.Item(1);
+                     AV15PolizaEndosoNumeros = (int)(NumberUtil.Val( AV8cPolizaNumero.Item(2), "."));
                      if ( AV15PolizaEndosoNumeros == 0 )
                      {
-                        GXt_char1 = AV11base64;
-                        new prcobtenerpolizaamazon(context ).execute( AV10PolizaNumero, AV9RutCorredor, out  GXt_char1) ;
-                        AV11base64 = GXt_char1;
+                        new prcobtenerpolizaamazon(context ).execute( AV10PolizaNumero, AV9RutCorredor, out  AV11base64) ;
                      }
                      else
                      {
-                        GXt_char1 = AV11base64;
-                        new prcobtenerpolizaendosoamazon(context ).execute( AV10PolizaNumero, (short)(AV15PolizaEndosoNumeros), AV9RutCorredor, out  GXt_char1) ;
-                        AV11base64 = GXt_char1;
+                        new prcobtenerpolizaendosoamazon(context ).execute( AV10PolizaNumero, (short)(AV15PolizaEndosoNumeros), AV9RutCorredor, out  AV11base64) ;
                      }
                      if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV11base64)) )
                      {
-                        GXt_char1 = AV12url_doc;
-                        new prcobtenerarchivodebase64(context ).execute( AV11base64, out  GXt_char1) ;
-                        AV12url_doc = GXt_char1;
+                        new prcobtenerarchivodebase64(context ).execute( AV11base64, out  AV12url_doc) ;
                         if ( String.IsNullOrEmpty(StringUtil.RTrim( AV12url_doc)) )
                         {
                            AV13MsjError = "Póliza endoso no encontrada";
@@ -216,9 +206,7 @@ namespace GeneXus.Programs {
          AV11base64 = "";
          AV8cPolizaNumero = new GxSimpleCollection<string>();
          AV20Pgmname = "";
-         A8PolizaNumero = "";
          AV10PolizaNumero = "";
-         GXt_char1 = "";
          AV20Pgmname = "prcObtenerURLPoliza";
          /* GeneXus formulas. */
          AV20Pgmname = "prcObtenerURLPoliza";
@@ -228,11 +216,9 @@ namespace GeneXus.Programs {
       private short AV16tipo ;
       private int AV15PolizaEndosoNumeros ;
       private string AV20Pgmname ;
-      private string GXt_char1 ;
       private bool AV14PolizaReaseguroFacultativo ;
       private string AV17auxPolizaNumero ;
       private string AV11base64 ;
-      private string A8PolizaNumero ;
       private string AV10PolizaNumero ;
       private string AV9RutCorredor ;
       private string AV12url_doc ;
