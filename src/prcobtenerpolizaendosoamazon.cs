@@ -89,12 +89,12 @@ namespace GeneXus.Programs {
       {
          new debuglog2(context ).execute( "================= prcObtenerPolizaEndosoAmazon =================") ;
          new debuglog2(context ).execute( "&PPolizaNumero        "+AV9PolizaNumero) ;
-         new debuglog2(context ).execute( "&PPolizaEndosoNumeros "+context.localUtil.Format( (decimal)(AV16PolizaEndosoNumeros), "ZZZ9")) ;
+         new debuglog2(context ).execute( "&PPolizaEndosoNumeros "+context.localUtil.Format( AV16PolizaEndosoNumeros, "ZZZ9")) ;
          AV21Location = SoapParm.getlocation(context,"WS_Amazon") ;
          AV21Location.CancelOnError = 2 ;
          AV21Location.Timeout = 0 ;
          AV17bucket = StringUtil.Format( "polizas/%1", AV10RutCorredor, "", "", "", "", "", "", "", "") ;
-         AV11nombre_archivo = StringUtil.Format( "ENDOSO_%1_%2.pdf", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", "") ;
+         AV11nombre_archivo = StringUtil.Format( "ENDOSO_%1_%2.pdf", AV9PolizaNumero, StringUtil.LTrimStr( AV16PolizaEndosoNumeros, 4, 0), "", "", "", "", "", "", "") ;
          new debuglog2(context ).execute( "&nombre_archivo "+AV11nombre_archivo) ;
          new prcobtenerdatosamazon(context ).execute( out  AV18SDTDatosAmazon) ;
          AV12AccessKey = AV18SDTDatosAmazon.gxTpr_Accesskey;
@@ -107,18 +107,16 @@ namespace GeneXus.Programs {
             {
                new prcobtenerparametro(context ).execute( "SOF", "URL_POLIZA_ENDOSO", out  AV19url_poliza) ;
                new prcobtenertokensof(context ).execute( out  AV22token) ;
-               new prcobtenerversionpoliza(context ).execute(  (long)(NumberUtil.Val( AV9PolizaNumero, ".")),  StringUtil.Trim( StringUtil.Str( (decimal)(AV16PolizaEndosoNumeros), 4, 0)), out  GXt_int3) ;
+               new prcobtenerversionpoliza(context ).execute(  (long)(NumberUtil.Val( AV9PolizaNumero, ".")),  StringUtil.Trim( StringUtil.Str( AV16PolizaEndosoNumeros, 4, 0)), out  GXt_int3) ;
                AV20PolizaVersion = (short)(GXt_int3);
-               AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV20PolizaVersion), 4, 0), AV22token, "", "", "", "", "", "");
+               AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( AV20PolizaVersion, 4, 0), AV22token, "", "", "", "", "", "");
                if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV19url_poliza)) )
                {
                   using ( System.Net.WebClient client = new System.Net.WebClient() )
                   {
-                     byte[] imageBytesv = client.DownloadData(AV19url_poliza);
-                     var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
-                     AV15base64 = base64Strv;
+                     AV15base64 = System.Convert.ToBase64String(client.DownloadData(AV19url_poliza));
                   }
-                  new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", ""));
+                  new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( AV16PolizaEndosoNumeros, 4, 0), "", "", "", "", "", "", ""));
                }
                else
                {
@@ -127,7 +125,7 @@ namespace GeneXus.Programs {
             }
             else
             {
-               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE S3", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", ""));
+               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE S3", AV9PolizaNumero, StringUtil.LTrimStr( AV16PolizaEndosoNumeros, 4, 0), "", "", "", "", "", "", ""));
             }
          }
          else
@@ -136,18 +134,16 @@ namespace GeneXus.Programs {
             new logtxt(context).execute( AV25Pgmname, "Obteniendo póliza desde SOF.");
             new prcobtenerparametro(context ).execute( "SOF", "URL_POLIZA_ENDOSO", out  AV19url_poliza) ;
             new prcobtenertokensof(context ).execute( out  AV22token) ;
-            new prcobtenerversionpoliza(context ).execute(  (long)(NumberUtil.Val( AV9PolizaNumero, ".")),  StringUtil.Trim( StringUtil.Str( (decimal)(AV16PolizaEndosoNumeros), 4, 0)), out  GXt_int3) ;
+            new prcobtenerversionpoliza(context ).execute(  (long)(NumberUtil.Val( AV9PolizaNumero, ".")),  StringUtil.Trim( StringUtil.Str( AV16PolizaEndosoNumeros, 4, 0)), out  GXt_int3) ;
             AV20PolizaVersion = (short)(GXt_int3);
-            AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV20PolizaVersion), 4, 0), AV22token, "", "", "", "", "", "");
+            AV19url_poliza = StringUtil.Format( AV19url_poliza, AV9PolizaNumero, StringUtil.LTrimStr( AV20PolizaVersion, 4, 0), AV22token, "", "", "", "", "", "");
             if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV19url_poliza)) )
             {
                using ( System.Net.WebClient client = new System.Net.WebClient() )
                {
-                  byte[] imageBytesv = client.DownloadData(AV19url_poliza);
-                  var base64Strv = System.Convert.ToBase64String(imageBytesv, 0, imageBytesv.Length);
-                  AV15base64 = base64Strv;
+                  AV15base64 = System.Convert.ToBase64String(client.DownloadData(AV19url_poliza));
                }
-               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( (decimal)(AV16PolizaEndosoNumeros), 4, 0), "", "", "", "", "", "", ""));
+               new logtxt(context).execute( AV25Pgmname, StringUtil.Format( "PÓLIZA ENDOSO %1-%2 OBTENIDA DESDE SOF", AV9PolizaNumero, StringUtil.LTrimStr( AV16PolizaEndosoNumeros, 4, 0), "", "", "", "", "", "", ""));
             }
             else
             {
@@ -191,7 +187,6 @@ namespace GeneXus.Programs {
          AV19url_poliza = "";
          AV22token = "";
          AV25Pgmname = "";
-         GXt_char2 = "";
          AV25Pgmname = "prcObtenerPolizaEndosoAmazon";
          /* GeneXus formulas. */
          AV25Pgmname = "prcObtenerPolizaEndosoAmazon";
@@ -202,7 +197,6 @@ namespace GeneXus.Programs {
       private short AV20PolizaVersion ;
       private long GXt_int3 ;
       private string AV25Pgmname ;
-      private string GXt_char2 ;
       private string AV9PolizaNumero ;
       private string AV15base64 ;
       private string AV22token ;
