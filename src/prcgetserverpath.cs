@@ -110,10 +110,7 @@ namespace GeneXus.Programs
       public override void initialize( )
       {
          AV8Dir = new GxDirectory(context.GetPhysicalPath());
-         AV15Pgmname = "";
          AV9Directory = "";
-         AV15Pgmname = "prcGetServerPath";
-         /* GeneXus formulas. */
          AV15Pgmname = "prcGetServerPath";
          context.Gx_err = 0;
       }

@@ -186,9 +186,6 @@ namespace GeneXus.Programs {
          AV8WS_Amazon = new SdtWS_Amazon(context);
          AV19url_poliza = "";
          AV22token = "";
-         AV25Pgmname = "";
-         AV25Pgmname = "prcObtenerPolizaEndosoAmazon";
-         /* GeneXus formulas. */
          AV25Pgmname = "prcObtenerPolizaEndosoAmazon";
          context.Gx_err = 0;
       }

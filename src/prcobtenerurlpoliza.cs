@@ -205,10 +205,7 @@ namespace GeneXus.Programs {
       {
          AV11base64 = "";
          AV8cPolizaNumero = new GxSimpleCollection<string>();
-         AV20Pgmname = "";
          AV10PolizaNumero = "";
-         AV20Pgmname = "prcObtenerURLPoliza";
-         /* GeneXus formulas. */
          AV20Pgmname = "prcObtenerURLPoliza";
          context.Gx_err = 0;
       }
